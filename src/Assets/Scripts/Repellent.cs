@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Repellent : MonoBehaviour
+{
+    public float MinRepellantDistance = 2f;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Treat : MonoBehaviour
+{
+    public float MinTreatDistance = 3f;
+}
