@@ -494,7 +494,7 @@ using UnityEngine.AI;
         bool MoveTowards(Vector3 target)
         {
             transform.rotation = Quaternion.LookRotation((target - transform.position).normalized);
-            transform.position += (target - transform.position).normalized * CatSpeed;
+            transform.position = Vector3.MoveTowards(transform.position, target, CatSpeed * Time.deltaTime);
 
             return Vector3.Distance(target, transform.position) <= TargetReachedEpsilon;
         }
