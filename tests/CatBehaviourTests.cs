@@ -11,8 +11,8 @@ public class CatBehaviourTests
     static (CatBehaviour cat, Transform player) Scene(Vector3 playerPosition, bool? crouched = false)
     {
         Engine.EmptyScene();
-        var player = new GameObject("Player") { tag = "Player" };
-        player.transform.position = playerPosition;
+        var player = Place("Player", playerPosition);
+        player.tag = "Player";
         player.AddComponent<PlayMakerFSM>();
         if (crouched.HasValue)
         {
@@ -57,9 +57,7 @@ public class CatBehaviourTests
     public void FleesARepellent()
     {
         var (cat, _) = Scene(Far);
-        var repellent = new GameObject("Repellent");
-        repellent.transform.position = new Vector3(1, 0, 0);
-        repellent.AddComponent<Repellent>();
+        var repellent = Place("Repellent", new Vector3(1, 0, 0)).AddComponent<Repellent>();
         Run(0.5f);
         Assert.True(Vector3.Distance(cat.transform.position, repellent.transform.position) > 2.5f);
     }
@@ -68,9 +66,7 @@ public class CatBehaviourTests
     public void GoesForATreatAndBackOnceItIsGone()
     {
         var (cat, _) = Scene(Far);
-        var treat = new GameObject("Treat");
-        treat.transform.position = new Vector3(2, 0, 0);
-        treat.AddComponent<Treat>();
+        var treat = Place("Treat", new Vector3(2, 0, 0)).AddComponent<Treat>();
         Run(2);
         Near(treat.transform.position, cat.transform.position);
 

@@ -8,13 +8,6 @@ using static World;
 
 public class ScriptsTests
 {
-    static GameObject Place(string name, Vector3 position)
-    {
-        var gameObject = new GameObject(name);
-        gameObject.transform.position = position;
-        return gameObject;
-    }
-
     static GameObject RunawayCat(Vector3 playerPosition)
     {
         Engine.EmptyScene();
@@ -78,6 +71,8 @@ public class ScriptsTests
     static Script_PlayerController1stPerson FirstPersonPlayer(Vector3 position)
     {
         Engine.EmptyScene();
+        Cursor.lockState = CursorLockMode.None;
+        Cursor.visible = true;
         var player = Place("Player", position).AddComponent<Script_PlayerController1stPerson>();
         player.playerCamera = Place("Camera", position).AddComponent<Camera>();
         return player;

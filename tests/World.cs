@@ -17,6 +17,13 @@ static class World
         }
     }
 
+    public static GameObject Place(string name, Vector3 position)
+    {
+        var gameObject = new GameObject(name);
+        gameObject.transform.position = position;
+        return gameObject;
+    }
+
     // Within the cat's default TargetReachedEpsilon, 0.1: a path point closer than that counts as reached.
     public static void Near(Vector3 expected, Vector3 actual) =>
         Assert.True(Vector3.Distance(expected, actual) <= 0.11f, $"expected {expected}, was {actual}");
