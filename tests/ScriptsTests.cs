@@ -99,11 +99,13 @@ public class ScriptsTests
     {
         var player = FirstPersonPlayer(new Vector3(0, 3, 0));
         Engine.SetAxis("Mouse Y", -1);
-        Run(1);
+        Run(0.5f);
+        Assert.InRange(player.transform.position.y, 0.2f, 0.8f);
+        Run(0.5f);
         Vector3 look = player.playerCamera.transform.forward;
         Assert.Equal(45f, Vector3.Angle(Vector3.forward, look), 2);
         Assert.True(look.y < 0f);
-        Assert.InRange(player.transform.position.y, 0.1f, 2.9f);
+        Assert.Equal(0f, player.transform.position.y);
 
         player = FirstPersonPlayer(new Vector3(0, 0.001f, 0));
         player.canMove = false;

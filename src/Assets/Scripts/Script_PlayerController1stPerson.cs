@@ -33,7 +33,9 @@ using UnityEngine;
             Vector3 right = transform.TransformDirection(Vector3.right);
             float curSpeedX = canMove ? walkingSpeed * Input.GetAxis("Vertical") : 0;
             float curSpeedY = canMove ? walkingSpeed * Input.GetAxis("Horizontal") : 0;
+            float movementDirectionY = moveDirection.y;
             moveDirection = (forward * curSpeedX) + (right * curSpeedY);
+            moveDirection.y = movementDirectionY;
 
             if (!characterController.isGrounded)
             {
