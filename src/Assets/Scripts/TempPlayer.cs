@@ -8,12 +8,12 @@ public class TempPlayer : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        Vector3 vector = Vector3.zero;
-        vector.x += Input.GetAxis("Horizontal");
-        vector.z += Input.GetAxis("Vertical");
+        Vector3 movement = Vector3.zero;
+        movement.x += Input.GetAxis("Horizontal");
+        movement.z += Input.GetAxis("Vertical");
 
-        vector *= Time.deltaTime * LinearSpeed;
+        movement *= Time.deltaTime * LinearSpeed;
 
-        transform.position = transform.position + vector;
+        transform.position = transform.position + movement;
     }
 }
