@@ -99,7 +99,7 @@ using UnityEngine.AI;
 
                 if (_state == CatState.IDLE)
                 {
-                    if (IsRepellantclose(out Vector3 pos))
+                    if (IsRepellantClose(out Vector3 pos))
                     {
                         if (TryFindEscape(pos))
                         {
@@ -142,7 +142,7 @@ using UnityEngine.AI;
                     // Check if enough time has passed since the last check
                     if (_timer >= TimeBeforeNewEscapeIsDetermined)
                     {
-                        if (IsRepellantclose(out Vector3 pos))
+                        if (IsRepellantClose(out Vector3 pos))
                         {
                             if (TryFindEscape(pos))
                             {
@@ -222,7 +222,7 @@ using UnityEngine.AI;
                 }
                 else if (_state == CatState.RETURN)
                 {
-                    if (IsRepellantclose(out Vector3 pos))
+                    if (IsRepellantClose(out Vector3 pos))
                     {
                         if (TryFindEscape(pos))
                         {
@@ -285,7 +285,7 @@ using UnityEngine.AI;
                 }
                 else if (_state == CatState.TREAT)
                 {
-                    if (IsRepellantclose(out Vector3 pos))
+                    if (IsRepellantClose(out Vector3 pos))
                     {
                         if (TryFindEscape(pos))
                         {
@@ -442,7 +442,7 @@ using UnityEngine.AI;
         /// </summary>
         /// <param name="pos"></param>
         /// <returns></returns>
-        bool IsRepellantclose(out Vector3 pos)
+        bool IsRepellantClose(out Vector3 pos)
         {
             Repellent[] repellants = FindObjectsOfType<Repellent>();
             for (int i = 0; i < repellants.Length; ++i)
